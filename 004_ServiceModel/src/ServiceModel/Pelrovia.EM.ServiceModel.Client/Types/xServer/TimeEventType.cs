@@ -1,0 +1,26 @@
+namespace Pelrovia.EM.ServiceModel.Types.xServer
+{
+	public enum TimeEventType 
+	{
+		DRIVING = 0x0,
+		WAITING = 0x1,
+		SERVICE = 0x2,
+		IDLE = 0x3,
+		EXTENDED_IDLE = 0x4,
+		BREAK_ON_ROAD = 0x5,
+		BREAK_AT_STOP = 0x6,
+		BREAK_AT_STOP_WHILE_SERVICE = 0x7,
+		BREAK_AT_STOP_SERVICE_ON_IDLE = 0x8,
+		BREAK_ON_IDLE = 0x9,
+		SERVICE_ON_IDLE = 0xA,
+		REST_ON_ROAD = 0xB,
+		REST_AT_STOP = 0xC,
+		REST_AT_STOP_WHILE_SERVICE = 0xD,
+		INTERMEDIATE = 0xE,
+		BREAK_AT_INTERMEDIATE = 0xF,
+		TOUR_START = 0x10,
+		TOUR_END = 0x11,
+		DISTURBANCE = 0x12,
+		REST_AT_INTERMEDIATE = 0x13,
+	};
+}
