@@ -1,0 +1,6 @@
+namespace Pelrovia.EM.Common.Dto.xServer
+{
+    public abstract class PlainGeometryBase
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Pelrovia.EM.ServiceModel.Types.xServer {
+    public class WeeklyRestRule {
+    }
+}
