@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using Newtonsoft.Json.Linq;
+using Pelrovia.EM.Notify.Client45;
+using Xunit;
+
+namespace Pelrovia.EM.Tests
+{
+    public class NotificationHandlerTests
+    {
+        private static readonly DateTimeOffset EightOClock = new DateTimeOffset(new DateTime(2026, 12, 11, 8, 0, 0));
+
+        [Fact]
+        public void A_position_reaches_the_subscribed_handler_as_ETA_INFO_and_is_stored()
+        {
+            using (var service = new EtaStandIn())
+            {
+                var tour = service.Register("T1", 49.5, 49.6);
+                var received = new BlockingCollection<Tuple<string, string>>();
+                var handler = new NotificationHandler(service.Address) { IsNotificatonsStored = true };
+                handler.OnNotification += (message, scemid) => received.Add(Tuple.Create(message, scemid));
+                handler.StartHub();
+                handler.SubscribeScemids(new HashSet<string> { tour.SCEMID });
+                service.Post("subscriptions", new[] { tour.SCEMID });
+
+                service.Post("positions", new { scemid = tour.Stops[0].SCEMID, timestamp = EightOClock, x = 8.0, y = 49.0 });
+
+                var eta = NextEtaInfo(received);
+                Assert.Equal(tour.SCEMID, eta.Item2);
+                var first = JObject.Parse(eta.Item1)["notificationPayLoad"][0];
+                Assert.Equal(tour.Stops[0].SCEMID, (string)first["scemid"]);
+                // 0.5 degrees of latitude are 55.6 km, driven at 60 km/h
+                var expected = EightOClock.AddHours(6371 * 0.5 * Math.PI / 180 / 60);
+                Assert.Equal(expected, DateTimeOffset.Parse((string)first["estimatedTime"]), TimeSpan.FromSeconds(1));
+                Assert.Contains(eta.Item1, handler.GetStoredNotifications(tour.SCEMID));
+                handler.StopHub().Wait();
+            }
+        }
+
+        [Fact]
+        public void UnSubscribeScemids_stops_the_notifications_of_that_tour()
+        {
+            using (var service = new EtaStandIn())
+            {
+                var left = service.Register("T1", 49.5);
+                var kept = service.Register("T2", 49.5);
+                var received = new BlockingCollection<Tuple<string, string>>();
+                var handler = new NotificationHandler(service.Address);
+                handler.OnNotification += (message, scemid) => received.Add(Tuple.Create(message, scemid));
+                handler.StartHub();
+                handler.SubscribeScemids(new HashSet<string> { left.SCEMID, kept.SCEMID });
+                service.Post("subscriptions", new[] { left.SCEMID, kept.SCEMID });
+
+                handler.UnSubscribeScemids(new HashSet<string> { left.SCEMID });
+                service.Post("positions", new { scemid = left.Stops[0].SCEMID, timestamp = EightOClock, x = 8.0, y = 49.0 });
+                service.Post("positions", new { scemid = kept.Stops[0].SCEMID, timestamp = EightOClock, x = 8.0, y = 49.0 });
+
+                Assert.Equal(kept.SCEMID, NextEtaInfo(received).Item2);
+                handler.StopHub().Wait();
+            }
+        }
+
+        /// <summary>The next ETA_INFO notification (message, tour SCEMID), passing over confirmations.</summary>
+        internal static Tuple<string, string> NextEtaInfo(BlockingCollection<Tuple<string, string>> received)
+        {
+            Tuple<string, string> notification;
+            do
+            {
+                Assert.True(received.TryTake(out notification, TimeSpan.FromSeconds(30)), "no ETA_INFO arrived");
+            }
+            while ((string)JObject.Parse(notification.Item1)["notificationContentType"] != "ETA_INFO");
+            return notification;
+        }
+    }
+}
