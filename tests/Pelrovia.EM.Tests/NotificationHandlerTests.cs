@@ -7,62 +7,66 @@ using Xunit;
 
 namespace Pelrovia.EM.Tests
 {
-    public class NotificationHandlerTests
+    public class NotificationHandlerTests : IDisposable
     {
         private static readonly DateTimeOffset EightOClock = new DateTimeOffset(new DateTime(2026, 12, 11, 8, 0, 0));
+
+        private readonly EtaStandIn service = new EtaStandIn();
+        private readonly BlockingCollection<Tuple<string, string>> received = new BlockingCollection<Tuple<string, string>>();
+        private NotificationHandler handler;
+
+        public void Dispose()
+        {
+            handler.StopHub().Wait();
+            service.Dispose();
+        }
+
+        /// <summary>A started handler whose notifications (message, tour SCEMID) go to received.</summary>
+        private NotificationHandler StartHandler()
+        {
+            handler = new NotificationHandler(service.Address);
+            handler.OnNotification += (message, scemid) => received.Add(Tuple.Create(message, scemid));
+            handler.StartHub();
+            return handler;
+        }
 
         [Fact]
         public void A_position_reaches_the_subscribed_handler_as_ETA_INFO_and_is_stored()
         {
-            using (var service = new EtaStandIn())
-            {
-                var tour = service.Register("T1", 49.5, 49.6);
-                var received = new BlockingCollection<Tuple<string, string>>();
-                var handler = new NotificationHandler(service.Address) { IsNotificatonsStored = true };
-                handler.OnNotification += (message, scemid) => received.Add(Tuple.Create(message, scemid));
-                handler.StartHub();
-                handler.SubscribeScemids(new HashSet<string> { tour.SCEMID });
-                service.Post("subscriptions", new[] { tour.SCEMID });
+            var tour = service.Register("T1", 49.5, 49.6);
+            StartHandler().IsNotificatonsStored = true;
+            handler.SubscribeScemids(new HashSet<string> { tour.SCEMID });
+            service.Post("subscriptions", new[] { tour.SCEMID });
 
-                service.Post("positions", new { scemid = tour.Stops[0].SCEMID, timestamp = EightOClock, x = 8.0, y = 49.0 });
+            service.Post("positions", new { scemid = tour.Stops[0].SCEMID, timestamp = EightOClock, x = 8.0, y = 49.0 });
 
-                var eta = NextEtaInfo(received);
-                Assert.Equal(tour.SCEMID, eta.Item2);
-                var first = JObject.Parse(eta.Item1)["notificationPayLoad"][0];
-                Assert.Equal(tour.Stops[0].SCEMID, (string)first["scemid"]);
-                // 0.5 degrees of latitude are 55.6 km, driven at 60 km/h
-                var expected = EightOClock.AddHours(6371 * 0.5 * Math.PI / 180 / 60);
-                Assert.Equal(expected, DateTimeOffset.Parse((string)first["estimatedTime"]), TimeSpan.FromSeconds(1));
-                Assert.Contains(eta.Item1, handler.GetStoredNotifications(tour.SCEMID));
-                handler.StopHub().Wait();
-            }
+            var eta = NextEtaInfo();
+            Assert.Equal(tour.SCEMID, eta.Item2);
+            var first = JObject.Parse(eta.Item1)["notificationPayLoad"][0];
+            Assert.Equal(tour.Stops[0].SCEMID, (string)first["scemid"]);
+            // 0.5 degrees of latitude are 55.6 km, driven at 60 km/h
+            var expected = EightOClock.AddHours(6371 * 0.5 * Math.PI / 180 / 60);
+            Assert.Equal(expected, DateTimeOffset.Parse((string)first["estimatedTime"]), TimeSpan.FromSeconds(1));
+            Assert.Contains(eta.Item1, handler.GetStoredNotifications(tour.SCEMID));
         }
 
         [Fact]
         public void UnSubscribeScemids_stops_the_notifications_of_that_tour()
         {
-            using (var service = new EtaStandIn())
-            {
-                var left = service.Register("T1", 49.5);
-                var kept = service.Register("T2", 49.5);
-                var received = new BlockingCollection<Tuple<string, string>>();
-                var handler = new NotificationHandler(service.Address);
-                handler.OnNotification += (message, scemid) => received.Add(Tuple.Create(message, scemid));
-                handler.StartHub();
-                handler.SubscribeScemids(new HashSet<string> { left.SCEMID, kept.SCEMID });
-                service.Post("subscriptions", new[] { left.SCEMID, kept.SCEMID });
+            var left = service.Register("T1", 49.5);
+            var kept = service.Register("T2", 49.5);
+            StartHandler().SubscribeScemids(new HashSet<string> { left.SCEMID, kept.SCEMID });
+            service.Post("subscriptions", new[] { left.SCEMID, kept.SCEMID });
 
-                handler.UnSubscribeScemids(new HashSet<string> { left.SCEMID });
-                service.Post("positions", new { scemid = left.Stops[0].SCEMID, timestamp = EightOClock, x = 8.0, y = 49.0 });
-                service.Post("positions", new { scemid = kept.Stops[0].SCEMID, timestamp = EightOClock, x = 8.0, y = 49.0 });
+            handler.UnSubscribeScemids(new HashSet<string> { left.SCEMID });
+            service.Post("positions", new { scemid = left.Stops[0].SCEMID, timestamp = EightOClock, x = 8.0, y = 49.0 });
+            service.Post("positions", new { scemid = kept.Stops[0].SCEMID, timestamp = EightOClock, x = 8.0, y = 49.0 });
 
-                Assert.Equal(kept.SCEMID, NextEtaInfo(received).Item2);
-                handler.StopHub().Wait();
-            }
+            Assert.Equal(kept.SCEMID, NextEtaInfo().Item2);
         }
 
         /// <summary>The next ETA_INFO notification (message, tour SCEMID), passing over confirmations.</summary>
-        internal static Tuple<string, string> NextEtaInfo(BlockingCollection<Tuple<string, string>> received)
+        private Tuple<string, string> NextEtaInfo()
         {
             Tuple<string, string> notification;
             do

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using Microsoft.Win32;
-using Pelrovia.EM.ExcelAddin.Common.Logging;
+using static Pelrovia.EM.ExcelAddin.Common.Logging;
 
 namespace Pelrovia.EM.ExcelAddin
 {

@@ -3,13 +3,13 @@ using System.Runtime.InteropServices;
 using System.IO;
 using System.Reflection;
 using System.Windows;
-using Pelrovia.EM.ExcelAddin.Common.Logging;
+using static Pelrovia.EM.ExcelAddin.Common.Logging;
 using Pelrovia.EM.ExcelAddin.Common;
 
 namespace Pelrovia.EM.ExcelAddin
 {
     [ComVisible(true)]
-    [ProgId("ptvETAMon.ExcelAddin")]
+    [ProgId("dravoliaETAMon.ExcelAddin")]
     public class ExcelAddin:OfficeInterop
     {
         public ExcelAddin()

@@ -4,14 +4,11 @@ using Microsoft.Office.Interop.Excel;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using Microsoft.ExceptionMessageBox;
 using Pelrovia.EM.ExcelAddin.Common;
-using Pelrovia.EM.ExcelAddin.Common.Logging;
-using Pelrovia.EM.ExcelAddin.Communication;
-using Pelrovia.EM.ExcelAddin.Forms;
+using static Pelrovia.EM.ExcelAddin.Common.Logging;
 using Pelrovia.EM.ServiceModel.Types;
 using System.Windows;
-using Tour = Pelrovia.EM.ExcelAddin.Common.Tour;
+using Tour = Pelrovia.EM.ExcelAddin.Tour;
 
 #endregion
 
@@ -29,7 +26,7 @@ namespace Pelrovia.EM.ExcelAddin {
 
                 Worksheet xlSheet = ExcelApplication.ActiveSheet as Worksheet;
 
-                if (xlSheet == null || xlSheet.Cells[1, 1].Value != "PTV") {
+                if (xlSheet == null || xlSheet.Cells[1, 1].Value != "DRAVOLIA") {
                     string s = StringResources.LoadString("ErrorNoEtaMonTableActive");
 
                     MessageBox.Show(s);

@@ -14,22 +14,12 @@ using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
 using Pelrovia.EM.ExcelAddin.Common;
 using static Pelrovia.EM.ExcelAddin.Common.Logging;
-using Pelrovia.EM.ExcelAddin.Common.OSI;
-using Pelrovia.EM.ExcelAddin.Common.Resources;
-using Pelrovia.EM.ServiceModel.Client;
-using Pelrovia.EM.ServiceModel.Common;
-using Pelrovia.EM.ServiceModel.Operations;
 using Pelrovia.EM.ServiceModel.Types;
-using Pelrovia.EM.ServiceModel.Types.Oiss;
 using Pelrovia.EM.ExcelAddin.Common.Events;
-using Pelrovia.EM.ExcelAddin.Config;
-using Pelrovia.EM.ServiceModel.Common.Eta;
-using ServiceStack.Text;
 using DataTable = System.Data.DataTable;
 using SearchOption = System.IO.SearchOption;
 using MessageBox = System.Windows.MessageBox;
 using Microsoft.Win32;
-using Group = Pelrovia.EM.ServiceModel.Types.Group;
 
 namespace Pelrovia.EM.ExcelAddin
 {

@@ -1,6 +1,4 @@
-using Pelrovia.EM.ExcelAddin.Common.Logging.Interface;
-using Pelrovia.EM.ExcelAddin.Common.Logging;
-using Pelrovia.EM.ExcelAddin.Interfaces;
+using static Pelrovia.EM.ExcelAddin.Common.Logging;
 using Pelrovia.EM.ServiceModel.Types;
 using System.Windows.Threading;
 using System.Runtime.InteropServices;
@@ -8,7 +6,6 @@ using Pelrovia.EM.ExcelAddin.Common;
 using System.Collections.Concurrent;
 
 using System.Collections.Generic;
-using Pelrovia.EM.ExcelAddin.Common.ExceptionHandling;
 using System.Windows;
 using Pelrovia.EM.ServiceModel;
 
@@ -18,11 +15,16 @@ namespace Pelrovia.EM.ExcelAddin
     using System.Collections.Generic;
     using System.Linq;
     using System.Runtime.CompilerServices;
-    using Pelrovia.EM.ExceptionPopup;
     using Microsoft.Office.Interop.Excel;
 
     internal partial class ExcelInteropImpl 
     {
+        public ExcelInteropImpl(Microsoft.Office.Interop.Excel.Application excelApplication)
+        {
+            ExcelApplication = excelApplication;
+            ExcelApplication.WorkbookBeforeClose += wb_BeforeClose;
+        }
+
         #region Properties
 
         private EtaService EtaService { get; set; }

@@ -1,4 +1,4 @@
-using Pelrovia.EM.ExcelAddin.Common.Logging;
+using static Pelrovia.EM.ExcelAddin.Common.Logging;
 using System;
 using System.Windows.Forms;
 using Excel = Microsoft.Office.Interop.Excel;
@@ -12,7 +12,7 @@ namespace Pelrovia.EM.ExcelAddin
             try
             {
                 var currentWsh = ExcelApplication.ActiveSheet as Excel.Worksheet;
-                var isPrintSheet = currentWsh != null && currentWsh.Cells[1, 1].Value == "PTV";
+                var isPrintSheet = currentWsh != null && currentWsh.Cells[1, 1].Value == "DRAVOLIA";
                 return isPrintSheet ? !(currentWsh.Name != "Drive&Arrive") : false;
             }
             catch (Exception exn)

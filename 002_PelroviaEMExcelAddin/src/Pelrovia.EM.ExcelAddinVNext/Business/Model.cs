@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Office.Interop.Excel;
-using Pelrovia.EM.ExcelAddin.Common.Logging;
+using static Pelrovia.EM.ExcelAddin.Common.Logging;
 
 namespace Pelrovia.EM.ExcelAddin
 {
@@ -19,7 +19,7 @@ namespace Pelrovia.EM.ExcelAddin
             {
                 //Find working range
                 Range firstRow = activeWorksheet.Cells.Find("TourID", System.Reflection.Missing.Value, System.Reflection.Missing.Value, System.Reflection.Missing.Value, System.Reflection.Missing.Value, XlSearchDirection.xlNext, System.Reflection.Missing.Value, System.Reflection.Missing.Value, System.Reflection.Missing.Value);
-                Range lastRow = activeWorksheet.Cells.Find("*", firstRow, Type.Missing, Type.Missing, XlSearchOrder.xlByColumns, XlSearchDirection.xlNext, System.Reflection.Missing.Value, System.Reflection.Missing.Value, System.Reflection.Missing.Value);
+                Range lastRow = activeWorksheet.Cells.Find(null, firstRow, Type.Missing, Type.Missing, XlSearchOrder.xlByColumns, XlSearchDirection.xlNext, System.Reflection.Missing.Value, System.Reflection.Missing.Value, System.Reflection.Missing.Value);
                 IEnumerable<int> workingRange = Enumerable.Range(firstRow.Row + 1, lastRow.Row - 1 - firstRow.Row);
 
                 var rowsPerTour = workingRange.Select(i => new

@@ -1,9 +1,8 @@
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
 using Pelrovia.EM.ExcelAddin.Common;
-using Pelrovia.EM.ExcelAddin.Common.Logging;
+using static Pelrovia.EM.ExcelAddin.Common.Logging;
 using Pelrovia.EM.ServiceModel.Types;
-using Pelrovia.EM.ServiceModel.Types.Requests.Driver;
 using System;
 using System.IO;
 using System.Windows;

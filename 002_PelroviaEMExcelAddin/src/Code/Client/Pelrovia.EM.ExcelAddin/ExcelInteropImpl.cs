@@ -3,15 +3,8 @@ using System.Linq;
 
 using Excel = Microsoft.Office.Interop.Excel;
 
-using Pelrovia.EM.ServiceModel.Common;
 using Pelrovia.EM.ServiceModel.Types;
-using Pelrovia.EM.ServiceModel.Types.RequestReply;
-using Pelrovia.EM.ServiceModel.ServiceInterface;
-using Pelrovia.EM.ExcelAddin.Common.Impex;
-using Pelrovia.EM.ExcelAddin.Common.Impex.Profiles;
-using Pelrovia.EM.ExcelAddin.Common.Impex.Sheet;
-using Pelrovia.EM.ExcelAddin.Common.Extensions;
-using Pelrovia.EM.ExcelAddin.Common.Logging;
+using static Pelrovia.EM.ExcelAddin.Common.Logging;
 
 
 namespace Pelrovia.EM.ExcelAddin

@@ -4,11 +4,10 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Forms.Integration;
-using Pelrovia.EM.ServiceModel.Client;
 using Pelrovia.EM.ExcelAddin.Settings;
 using Pelrovia.EM.ExcelAddin.Common;
 using System.Text;
-using Pelrovia.EM.ExcelAddin.Common.Logging;
+using static Pelrovia.EM.ExcelAddin.Common.Logging;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
 
