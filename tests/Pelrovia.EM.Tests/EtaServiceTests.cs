@@ -4,6 +4,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using Microsoft.Office.Interop.Excel;
 using Pelrovia.EM.ExcelAddin;
 using Pelrovia.EM.ExcelAddin.Common;
@@ -83,6 +84,21 @@ namespace Pelrovia.EM.Tests
             Assert.True(item.ContainsKey("estimatedTime"));
             DateTime.Parse(item["estimatedTime"] as string);
             etaService.CancelAllEvents();
+        }
+
+        [Fact]
+        public void DeleteTourBySCEMID_removes_a_cancelled_tour_and_fails_for_an_unknown_one()
+        {
+            var tour = ReadFirstTour();
+            var etaService = NewEtaService();
+            etaService.RegisterTour(tour);
+            etaService.SignUpForEvents(tour);
+
+            etaService.CancelEventsBySCEMID(new[] { tour.SCEMID });
+            etaService.DeleteTourBySCEMID(new[] { tour.SCEMID });
+
+            Assert.DoesNotContain(etaService.GetToursOfToken(), t => t.SCEMID == tour.SCEMID);
+            Assert.Throws<WebException>(() => etaService.DeleteTourBySCEMID(new[] { tour.SCEMID }));
         }
 
         [Fact]
