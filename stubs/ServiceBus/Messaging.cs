@@ -47,11 +47,8 @@ namespace Microsoft.ServiceBus.Messaging
 
         private QueueClient(string path)
         {
-            Path = path;
             queue = Queues.GetOrAdd(path, p => new ConcurrentQueue<BrokeredMessage>());
         }
-
-        public string Path { get; }
 
         public static QueueClient Create(string path)
         {
