@@ -1,6 +1,6 @@
-// Does Excel's part for the add-in, and no more: opens a workbook (a CSV file, through the Excel stand-in), connects the
+// Does Excel's part for the add-in, and no more: opens a workbook (a CSV or .xlsx file, through the Excel stand-in), connects the
 // add-in, loads its ribbon and clicks the ribbon's buttons named on the command line, printing the sheet after each click.
-// Usage: mono ExcelHost.exe <workbook.csv> [button id ...]
+// Usage: mono ExcelHost.exe <workbook.csv|workbook.xlsx> [button id ...]
 using System;
 using System.Linq;
 using System.Reflection;

@@ -1,12 +1,15 @@
 // Stand-in for Excel (Microsoft.Office.Interop.Excel): the host program is not here. In-memory workbooks whose cells keep
-// the values written to them; Workbooks.Open reads a CSV file (numbers become doubles, other text stays text) into one
-// sheet named after the file; Range.Find follows Excel's rules. Only the members that the add-in and its host use.
+// the values written to them, text turned into the number, time or date that it reads as, as Excel does; Workbooks.Open
+// reads the first sheet of an .xlsx file, or a CSV file into one sheet named after the file; Range.Find follows Excel's
+// rules. Only the members that the add-in and its host use.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using System.Xml.Linq;
 
 namespace Microsoft.Office.Interop.Excel
 {
@@ -46,29 +49,71 @@ namespace Microsoft.Office.Interop.Excel
             this.application = application;
         }
 
-        /// <summary>Reads a CSV file into a workbook of one sheet and makes it the active workbook.</summary>
+        /// <summary>Reads an .xlsx or a CSV file into a workbook of one sheet and makes it the active workbook.</summary>
         public Workbook Open(string Filename)
         {
-            var sheet = new Worksheet(Path.GetFileNameWithoutExtension(Filename));
-            string[] lines = File.ReadAllLines(Filename);
+            Worksheet sheet = Path.GetExtension(Filename).Equals(".xlsx", StringComparison.OrdinalIgnoreCase) ? ReadXlsx(Filename) : ReadCsv(Filename);
+            application.ActiveWorkbook = new Workbook(Path.GetFileName(Filename), sheet);
+            return application.ActiveWorkbook;
+        }
+
+        private static Worksheet ReadCsv(string filename)
+        {
+            var sheet = new Worksheet(Path.GetFileNameWithoutExtension(filename));
+            string[] lines = File.ReadAllLines(filename);
             for (int row = 0; row < lines.Length; row++)
             {
                 List<string> fields = SplitCsvLine(lines[row]);
                 for (int column = 0; column < fields.Count; column++)
                 {
-                    double number;
-                    if (double.TryParse(fields[column], NumberStyles.Float, CultureInfo.InvariantCulture, out number))
-                    {
-                        sheet.Cells[row + 1, column + 1] = number;
-                    }
-                    else if (fields[column].Length > 0)
+                    if (fields[column].Length > 0)
                     {
                         sheet.Cells[row + 1, column + 1] = fields[column];
                     }
                 }
             }
-            application.ActiveWorkbook = new Workbook(Path.GetFileName(Filename), sheet);
-            return application.ActiveWorkbook;
+            return sheet;
+        }
+
+        /// <summary>The first sheet of the workbook: its name, its numbers and its inline and shared strings.</summary>
+        private static Worksheet ReadXlsx(string filename)
+        {
+            XNamespace main = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
+            XNamespace relationships = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
+            using (var zip = new ZipArchive(File.OpenRead(filename)))
+            {
+                Func<string, XDocument> load = name =>
+                {
+                    ZipArchiveEntry entry = zip.GetEntry(name);
+                    if (entry == null)
+                    {
+                        return null;
+                    }
+                    using (Stream stream = entry.Open())
+                    {
+                        return XDocument.Load(stream);
+                    }
+                };
+                Func<XElement, string> text = element => string.Concat(element.Descendants(main + "t").Select(t => t.Value));
+                XElement first = load("xl/workbook.xml").Descendants(main + "sheet").First();
+                string target = load("xl/_rels/workbook.xml.rels").Root.Elements()
+                    .First(r => (string)r.Attribute("Id") == (string)first.Attribute(relationships + "id")).Attribute("Target").Value;
+                XDocument shared = load("xl/sharedStrings.xml");
+                List<string> strings = shared == null ? new List<string>() : shared.Root.Elements(main + "si").Select(text).ToList();
+                var sheet = new Worksheet((string)first.Attribute("name"));
+                foreach (XElement c in load(target.StartsWith("/") ? target.Substring(1) : "xl/" + target).Descendants(main + "c"))
+                {
+                    string reference = (string)c.Attribute("r");
+                    int letters = reference.TakeWhile(char.IsLetter).Count();
+                    int column = reference.Take(letters).Aggregate(0, (n, letter) => n * 26 + char.ToUpperInvariant(letter) - 'A' + 1);
+                    string type = (string)c.Attribute("t");
+                    string value = (string)c.Element(main + "v");
+                    Cell cell = sheet.GetCell(int.Parse(reference.Substring(letters)), column, true);
+                    cell.Value = type == "inlineStr" ? text(c) : type == "s" ? strings[int.Parse(value)]
+                        : type == null || type == "n" ? double.Parse(value, CultureInfo.InvariantCulture) : (object)value;
+                }
+                return sheet;
+            }
         }
 
         private static List<string> SplitCsvLine(string line)
@@ -226,7 +271,30 @@ namespace Microsoft.Office.Interop.Excel
         public dynamic Value
         {
             get { return sheet.GetCell(row1, column1, false)?.Value; }
-            set { TopLeft.Value = value; }
+            set { TopLeft.Value = value is string ? FromText(value) : value; }
+        }
+
+        /// <summary>
+        /// What Excel makes of text written into a cell: a number (with '.' as decimal separator), a time ("H:mm", the
+        /// fraction of a day) or a date and time ("dd.MM.yyyy HH:mm"); other text stays text.
+        /// </summary>
+        private static object FromText(string text)
+        {
+            double number;
+            DateTime date;
+            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+            {
+                return number;
+            }
+            if (DateTime.TryParseExact(text, "H:mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+            {
+                return date.TimeOfDay.TotalDays;
+            }
+            if (DateTime.TryParseExact(text, "dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+            {
+                return date;
+            }
+            return text;
         }
 
         public dynamic Value2

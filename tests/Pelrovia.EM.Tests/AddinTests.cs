@@ -17,7 +17,7 @@ namespace Pelrovia.EM.Tests
 {
     public class AddinTests
     {
-        /// <summary>Excel with the example sheet open (two tours, rows 4 to 8), and the add-in connected to it.</summary>
+        /// <summary>Excel with the example sheet open (two tours, rows 4 to 8, in the form ImportTours writes), and the add-in connected to it.</summary>
         internal static ExcelAddin.ExcelAddin ConnectToExampleSheet(out Application excel)
         {
             excel = new Application();
