@@ -108,6 +108,10 @@ namespace Microsoft.Office.Interop.Excel
                     int column = reference.Take(letters).Aggregate(0, (n, letter) => n * 26 + char.ToUpperInvariant(letter) - 'A' + 1);
                     string type = (string)c.Attribute("t");
                     string value = (string)c.Element(main + "v");
+                    if (value == null && type != "inlineStr")
+                    {
+                        continue;   // a cell with a format only, and no value
+                    }
                     Cell cell = sheet.GetCell(int.Parse(reference.Substring(letters)), column, true);
                     cell.Value = type == "inlineStr" ? text(c) : type == "s" ? strings[int.Parse(value)]
                         : type == null || type == "n" ? double.Parse(value, CultureInfo.InvariantCulture) : (object)value;
