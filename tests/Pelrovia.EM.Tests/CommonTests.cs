@@ -42,6 +42,17 @@ namespace Pelrovia.EM.Tests
 
             Assert.Equal("queue unavailable", ex.Message);
             Assert.Equal(3, attempts);
+
+            var queue = QueueClient.Create("tours-" + Guid.NewGuid());
+            int ends = 0;
+            Action<IAsyncResult> endFailingOnce = r =>
+            {
+                queue.EndSend(r);
+                if (++ends == 1) throw new MessagingException("send failed", true, null);
+            };
+            await MessageSendExtension.SendWithRetryAsyncInternal(queue.BeginSend, endFailingOnce, new BrokeredMessage("y"), null, 2);
+
+            Assert.Equal(2, ends);
         }
 
         [Fact]

@@ -44,6 +44,7 @@ namespace Pelrovia.EM.Common
                     Task resultTask = await Task.WhenAny(task, Task.Delay(timeoutSend));
                     if (resultTask == task)
                     {
+                        await task;
                         log.Invoke(String.Format("send MessageID [{0}] SUCCEEDED", getMessage().MessageId), "", LOGLEVEL.INFO, "", EMLogger.LeAndFileLogger, false);
                     }
                     else
