@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Threading.Tasks;
+using Microsoft.AspNet.SignalR.Client;
 using Newtonsoft.Json.Linq;
 using Pelrovia.EM.Notify.Client45;
 using Xunit;
@@ -22,9 +25,9 @@ namespace Pelrovia.EM.Tests
         }
 
         /// <summary>A started handler whose notifications (message, tour SCEMID) go to received.</summary>
-        private NotificationHandler StartHandler()
+        private NotificationHandler StartHandler(string address = null)
         {
-            handler = new NotificationHandler(service.Address);
+            handler = new NotificationHandler(address ?? service.Address);
             handler.OnNotification += (message, scemid) => received.Add(Tuple.Create(message, scemid));
             handler.StartHub();
             return handler;
@@ -63,6 +66,30 @@ namespace Pelrovia.EM.Tests
             service.Post("positions", new { scemid = kept.Stops[0].SCEMID, timestamp = EightOClock, x = 8.0, y = 49.0 });
 
             Assert.Equal(kept.SCEMID, NextEtaInfo().Item2);
+        }
+
+        [Fact]
+        public void SubscribeScemids_fails_when_the_hub_cannot_be_reached()
+        {
+            var subscribing = Task.Run(() => StartHandler("http://localhost:1/").SubscribeScemids(new HashSet<string> { "T1" }));
+
+            var ex = Assert.Throws<AggregateException>(() => subscribing.Wait(TimeSpan.FromSeconds(30)));
+            Assert.IsType<InvalidOperationException>(ex.InnerException);
+        }
+
+        [Fact]
+        public void A_closed_connection_is_opened_again_and_each_notification_handled_once()
+        {
+            var tour = service.Register("T1", 49.5);
+            StartHandler().SubscribeScemids(new HashSet<string> { tour.SCEMID });
+            service.Post("subscriptions", new[] { tour.SCEMID });
+
+            var connection = (HubConnection)typeof(NotificationHandler).GetField("hubConnection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(handler);
+            connection.Stop();
+            service.Post("positions", new { scemid = tour.Stops[0].SCEMID, timestamp = EightOClock, x = 8.0, y = 49.0 });
+
+            Assert.Equal(tour.SCEMID, NextEtaInfo().Item2);
+            Assert.False(received.TryTake(out _, TimeSpan.FromSeconds(2)), "a notification was handled twice");
         }
 
         /// <summary>The next ETA_INFO notification (message, tour SCEMID), passing over confirmations.</summary>

@@ -17,6 +17,7 @@ namespace Pelrovia.EM.ExcelAddin
             {
                 RegistryKey programmableKey = Registry.ClassesRoot.CreateSubKey(@"CLSID\{" + guid + @"}\Programmable");
                 programmableKey.Flush();
+                programmableKey.Close();
                 Console.WriteLine("Registry Key Programmable created.");
             }
 
@@ -35,6 +36,7 @@ namespace Pelrovia.EM.ExcelAddin
                 addinKey.SetValue("FriendlyName", "DRAVOLIA Drive&Arrive", RegistryValueKind.String);
                 addinKey.SetValue("LoadBehavior", 3, RegistryValueKind.DWord);
                 addinKey.Flush();
+                addinKey.Close();
                 var msg = "Registry Key Addin created.";
                 Console.WriteLine(msg);
                 Log.Info(msg);

@@ -107,6 +107,7 @@ namespace Pelrovia.EM.ExcelAddin {
             }
             catch (Exception ex) {
                 string s = "ImportTours: " + ex.Message;
+                MessageBox.Show(s);
                 Log.Error(s);
             }
         }

@@ -75,10 +75,13 @@ namespace Pelrovia.EM.Notify.Client45
             return 
                 Task.Factory.StartNew(() => 
                     {
-                        if (hubConnection == null)
+                        lock (WorkerThread)
                         {
-                            // start background worker thread
-                            WorkerThread.Start();
+                            if (hubConnection == null && (WorkerThread.ThreadState & ThreadState.Unstarted) != 0)
+                            {
+                                // start background worker thread
+                                WorkerThread.Start();
+                            }
                         }
                             
                     });
@@ -96,7 +99,7 @@ namespace Pelrovia.EM.Notify.Client45
             {
                 Connect2NotificationHub(0,0);
                 
-                Console.WriteLine(String.Format("Transport: {0}\n", hubConnection.Transport.Name));
+                Console.WriteLine(String.Format("Transport: {0}\n", hubConnection.Transport?.Name));
 
                 // loop until thread is stopped
                 while (!IsClosing)
@@ -113,9 +116,9 @@ namespace Pelrovia.EM.Notify.Client45
             {
                 if (!IsClosing)
                 {
-                    IsClosing = true;
                     Console.WriteLine("Finally ......");
                     StopHub().Wait();
+                    IsClosing = true;
                 }                
             }
         }
@@ -159,6 +162,8 @@ namespace Pelrovia.EM.Notify.Client45
                     Console.WriteLine("try {0} reconnect", retryCount);
                 }
 
+                if (hubConnection != null)
+                    hubConnection.Dispose();
                 hubConnection = new HubConnection(HubUri);
 
                 
@@ -194,17 +199,11 @@ namespace Pelrovia.EM.Notify.Client45
                 if (OnClosed != null)
                     hubConnection.Closed += () => { OnClosed(); };
 
-                // supports receiving of notifications sent after this connection has been lost
-                hubConnection.Reconnected += () => { OnReconnectedDefault(); };
-                if (OnReconnected != null)
-                    hubConnection.Reconnected += () => { OnReconnected(); };
-
-
                 scemidHub = hubConnection.CreateHubProxy(HUB_NOTIFICATON);
 
 
                 // respond to untracked notifications received by server
-                OnNotifications += (message, scemidOfTheMessage) => 
+                OnNotifications = (message, scemidOfTheMessage) => 
                     { OnNotificationDefault(message, scemidOfTheMessage); };
                 if (OnNotification != null)
                     OnNotifications += (message, scemidOfTheMessage) =>
@@ -216,7 +215,7 @@ namespace Pelrovia.EM.Notify.Client45
 
 
                 // respond to SubscribeACK message broadcast by server when requested by this client
-                OnSubscribeACKs += (scemid) => { OnSubscribeACKDefault(scemid); };
+                OnSubscribeACKs = (scemid) => { OnSubscribeACKDefault(scemid); };
                 if (OnSubscribeACK != null)
                     OnSubscribeACKs += (scemid) => { OnSubscribeACK(scemid); };
 
@@ -224,7 +223,7 @@ namespace Pelrovia.EM.Notify.Client45
 
 
                 // respond to SubscribeBatchACK message broadcast by server when requested by this client
-                OnSubscribeBatchACKs += (scemids) => { OnSubscribeBatchACKDefault(scemids); };
+                OnSubscribeBatchACKs = (scemids) => { OnSubscribeBatchACKDefault(scemids); };
                 if (OnSubscribeBatchACK != null)
                     OnSubscribeBatchACKs += (scemids) => { OnSubscribeBatchACK(scemids); };
 
@@ -232,7 +231,7 @@ namespace Pelrovia.EM.Notify.Client45
 
 
                 // respond to UnSubscribeACK message broadcast by server when requested by this client
-                OnUnSubscribeACKs += (scemid) => { OnUnSubscribeACKDefault(scemid); };
+                OnUnSubscribeACKs = (scemid) => { OnUnSubscribeACKDefault(scemid); };
                 if (OnUnSubscribeACK != null)
                     OnUnSubscribeACKs += (scemid) => { OnUnSubscribeACK(scemid); };
 
@@ -240,7 +239,7 @@ namespace Pelrovia.EM.Notify.Client45
 
 
                 // respond to UnSubscribeBatchACK message broadcast by server when requested by this client
-                OnUnSubscribeBatchACKs += (scemids) => { OnUnSubscribeBatchACKDefault(scemids); };
+                OnUnSubscribeBatchACKs = (scemids) => { OnUnSubscribeBatchACKDefault(scemids); };
                 if (OnUnSubscribeBatchACK != null)
                     OnUnSubscribeBatchACKs += (scemids) => { OnUnSubscribeBatchACK(scemids); };
 
@@ -264,7 +263,7 @@ namespace Pelrovia.EM.Notify.Client45
                 }
                 else
                 {
-                    if (retryCount > 0 && retryCount == retryLimit)
+                    if (retryCount == retryLimit)
                     {
                         Console.WriteLine("++++++++ exception {0} ......", exception.Message);
                         StopHub();
@@ -281,7 +280,10 @@ namespace Pelrovia.EM.Notify.Client45
         {
             List<string> scemidNotifications = null;
             Notifications.TryGetValue(scemid, out scemidNotifications);
-            return scemidNotifications;
+            if (scemidNotifications == null)
+                return null;
+            lock (scemidNotifications)
+                return new List<string>(scemidNotifications);
         }
 
         #endregion
@@ -291,8 +293,8 @@ namespace Pelrovia.EM.Notify.Client45
 
         public void SubscribeScemids(HashSet<string> scemids)
         {
-            // wait until connection is started
-            while (!started)
+            // wait until connection is started or the hub stopped
+            while (!started && !IsClosing)
             {
                 Thread.Sleep(4000);
             }
@@ -410,11 +412,11 @@ namespace Pelrovia.EM.Notify.Client45
 
                     Notifications.TryAdd(scemidOfTheMessage, scemidNotifications);
                 }
-                else
+                else lock (scemidNotifications)
                 {
-                    if (scemidNotifications.Count > NumberOfStoredScemidNotifications)
+                    if (scemidNotifications.Count >= NumberOfStoredScemidNotifications)
                     {
-                        scemidNotifications.RemoveRange(0, scemidNotifications.Count - NumberOfStoredScemidNotifications);
+                        scemidNotifications.RemoveRange(0, scemidNotifications.Count - NumberOfStoredScemidNotifications + 1);
                     }
 
                     scemidNotifications.Add(message);
@@ -435,7 +437,7 @@ namespace Pelrovia.EM.Notify.Client45
                 Console.WriteLine("Connection closed");
             }
             
-            if (!IsClosing)
+            if (!IsClosing && started)
             {
                 Connect2NotificationHub(0, 0);
                 Subscribe();

@@ -103,15 +103,24 @@ namespace Pelrovia.EM.ExcelAddin
 
                     var selectionRestriction = worksheet.EnableSelection;
 
-                    workbook.Save();
+                    try
+                    {
+                        workbook.Save();
 
-                    worksheet.EnableSelection = selectionRestriction;
+                        worksheet.EnableSelection = selectionRestriction;
 
-                    ExcelApplication.DisplayAlerts = sa;
+                        Log.Info("SaveWorksheet: worksheet saved");
+                    }
+                    catch (Exception ex)
+                    {
+                        Log.Error("SaveWorksheet: " + ex.Message);
+                    }
+                    finally
+                    {
+                        ExcelApplication.DisplayAlerts = sa;
 
-                    Log.Info("SaveWorksheet: worksheet saved");
-
-                    savingTaskRunning = false;
+                        savingTaskRunning = false;
+                    }
                 });
             }
         }

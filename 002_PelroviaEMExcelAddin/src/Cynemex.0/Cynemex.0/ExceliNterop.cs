@@ -148,7 +148,7 @@ namespace Pelrovia.EM.ExcelAddin
         {
             try
             {
-                Marshal.FinalReleaseComObject(ExcelApplication);
+                Marshal.FinalReleaseComObject(wb);
             }
             catch (Exception ex)
             {

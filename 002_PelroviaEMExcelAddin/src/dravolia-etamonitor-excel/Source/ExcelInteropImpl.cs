@@ -182,6 +182,10 @@ namespace Pelrovia.EM.ExcelAddin
                     ExcelApplication.Workbooks.Open(path);
                     ExcelApplication.ActiveWorkbook.SaveAs("DriveAndArive" + DateTime.Now.Ticks.ToString() + ".xlsx");
                 }
+                else
+                {
+                    throw new FileNotFoundException(path);
+                }
                 FocusDAveRibbonTab();
                 // Update ribbon
                 ((Microsoft.Office.Core.IRibbonUI)Globals.dravoliaDaveRibbon).Invalidate();
@@ -211,6 +215,7 @@ namespace Pelrovia.EM.ExcelAddin
                     var errMsg = StringResources.LoadString("ErrorConnectToEtaService");
                     System.Windows.MessageBox.Show(errMsg);
                     Log.Error("CreateEtaService: " + errMsg + " " + e.ToString());
+                    throw;
                 }
             }
         }

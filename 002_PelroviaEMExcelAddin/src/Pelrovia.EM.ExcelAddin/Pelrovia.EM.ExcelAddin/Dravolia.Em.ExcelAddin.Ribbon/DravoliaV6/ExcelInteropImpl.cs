@@ -65,10 +65,12 @@ namespace Pelrovia.EM.ExcelAddin {
 
                     try {
                         string[] str = scemIds.ToArray();
-                        EtaService.CancelEventsBySCEMID(str);
-                        EtaService.DeleteTourBySCEMID(str);
+                        if (str.Length > 0) {
+                            EtaService.CancelEventsBySCEMID(str);
+                            EtaService.DeleteTourBySCEMID(str);
+                        }
                     } catch(Exception ) {
-                        
+                        throw;
                     }
 
                     Worksheet activeWorksheet = ExcelApplication.ActiveSheet;
