@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Pelrovia.EM.ExcelAddin;
 using Pelrovia.EM.ExcelAddin.Common;
@@ -46,6 +47,11 @@ namespace Pelrovia.EM.Tests
                 Assert.Equal(string.Empty, loaded.DefaultToken);
                 Assert.Equal(1, loaded.DefaultVehicleID);
                 Assert.Equal(new[] { "Truck 40t", "Van" }, loaded.Vehicles.ConvertAll(v => v.Name));
+
+                // an empty settings file, as an interrupted save leaves it, gives the defaults too
+                File.WriteAllText(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
+                    Globals.companyName, Globals.productName, Globals.componentName, Globals.userSettingsFilename), "");
+                Assert.Equal(1, new UserSettingsPersistor().LoadSettings().DefaultVehicleID);
             }
             finally
             {

@@ -20,9 +20,15 @@ namespace Pelrovia.EM.ExcelAddin.Common
             UserSettings result;
             if (File.Exists(userSettingsFilename))
             {
-                StreamReader sr = new StreamReader(userSettingsFilename);
-                result = JsonConvert.DeserializeObject<UserSettings>(sr.ReadToEnd());
-                sr.Close();
+                using (StreamReader sr = new StreamReader(userSettingsFilename))
+                {
+                    result = JsonConvert.DeserializeObject<UserSettings>(sr.ReadToEnd());
+                }
+                if (result == null)
+                {
+                    result = new UserSettings();
+                    result.SetDefaultValues();
+                }
                 result.AssignVehicles();
             }
             else
