@@ -63,14 +63,10 @@ namespace Pelrovia.EM.ExcelAddin {
                         }
                     }
 
-                    try {
-                        string[] str = scemIds.ToArray();
-                        if (str.Length > 0) {
-                            EtaService.CancelEventsBySCEMID(str);
-                            EtaService.DeleteTourBySCEMID(str);
-                        }
-                    } catch(Exception ) {
-                        throw;
+                    string[] str = scemIds.ToArray();
+                    if (str.Length > 0) {
+                        EtaService.CancelEventsBySCEMID(str);
+                        EtaService.DeleteTourBySCEMID(str);
                     }
 
                     Worksheet activeWorksheet = ExcelApplication.ActiveSheet;
