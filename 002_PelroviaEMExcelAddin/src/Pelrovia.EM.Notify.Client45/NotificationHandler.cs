@@ -182,6 +182,7 @@ namespace Pelrovia.EM.Notify.Client45
                 if (OnReceived != null)
                     hubConnection.Received += (data) => { OnReceived(data); };
 
+                // supports receiving of notifications sent after this connection has been lost
                 hubConnection.Reconnected += () => { OnReconnectedDefault(); };
                 if (OnReconnected != null)
                     hubConnection.Reconnected += () => { OnReconnected(); };
@@ -263,7 +264,7 @@ namespace Pelrovia.EM.Notify.Client45
                 }
                 else
                 {
-                    if (retryCount == retryLimit)
+                    if (retryCount == retryLimit && !started)
                     {
                         Console.WriteLine("++++++++ exception {0} ......", exception.Message);
                         StopHub();

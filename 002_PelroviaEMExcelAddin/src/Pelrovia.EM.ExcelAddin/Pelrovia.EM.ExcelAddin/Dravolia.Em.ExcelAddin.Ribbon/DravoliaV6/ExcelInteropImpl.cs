@@ -63,10 +63,14 @@ namespace Pelrovia.EM.ExcelAddin {
                         }
                     }
 
-                    string[] str = scemIds.ToArray();
-                    if (str.Length > 0) {
-                        EtaService.CancelEventsBySCEMID(str);
-                        EtaService.DeleteTourBySCEMID(str);
+                    try {
+                        string[] str = scemIds.ToArray();
+                        if (str.Length > 0) {
+                            EtaService.CancelEventsBySCEMID(str);
+                            EtaService.DeleteTourBySCEMID(str);
+                        }
+                    } catch(Exception ) {
+                        throw;
                     }
 
                     Worksheet activeWorksheet = ExcelApplication.ActiveSheet;
