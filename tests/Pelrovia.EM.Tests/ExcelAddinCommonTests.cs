@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Pelrovia.EM.ExcelAddin;
 using Pelrovia.EM.ExcelAddin.Common;
@@ -48,9 +47,8 @@ namespace Pelrovia.EM.Tests
                 Assert.Equal(1, loaded.DefaultVehicleID);
                 Assert.Equal(new[] { "Truck 40t", "Van" }, loaded.Vehicles.ConvertAll(v => v.Name));
 
-                // an empty settings file, as an interrupted save leaves it, gives the defaults too
-                File.WriteAllText(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-                    Globals.companyName, Globals.productName, Globals.componentName, Globals.userSettingsFilename), "");
+                // a settings file that holds only null gives the defaults too
+                new UserSettingsPersistor().SaveSettings(null);
                 Assert.Equal(1, new UserSettingsPersistor().LoadSettings().DefaultVehicleID);
             }
             finally
